@@ -202,6 +202,7 @@ public class FarmerAnimator : MonoBehaviour
 			DestroyImmediate (explosionInstance);
 
 		dead = false;
+		celebrating = false;
 		anim.SetTrigger("reset");
 		alert.enabled = false;
 		// Period falls in [.6, 1) seconds, so farmers sweep out of step.

@@ -98,6 +98,7 @@ public class GameTests
 		f.Die();
 		Transform splash = Assert.Single(Splashes()).transform;
 		Assert.Equal((f.transform, new Vector3(0, 35, 0), true, (false, false), "scream"), (splash.parent, splash.localPosition, f.GetComponent<Animator>().GetBool("die"), Light(f), s.tracks.tracks[2].clip.name));
+		f.Celebrate();
 		f.Reset();
 		Assert.Empty(Splashes());
 		Assert.Equal((true, true), Light(f));
