@@ -53,7 +53,7 @@ public class FarmerAnimator : MonoBehaviour
 		Debug.Log("Farmer Died");
 
 		// Spawn Blood Splash
-		explosionInstance = Instantiate (bloodExplosion) as GameObject;
+		explosionInstance = Instantiate (bloodExplosion);
 		explosionInstance.transform.parent = this.gameObject.transform;
 		explosionInstance.transform.localPosition = new Vector3(0f, 35f, 0f);
 	

@@ -16,7 +16,7 @@ public class SheepAnimator : MonoBehaviour {
 	public void Die() {
 		anim.SetBool("dying", true);
 		
-		explosionInstance = (GameObject) GameObject.Instantiate(bloodExplosion);
+		explosionInstance = GameObject.Instantiate(bloodExplosion);
 		explosionInstance.transform.parent = this.gameObject.transform;
 		// Parenting keeps the burst on the sheep as it moves. The offset is in the sheep's local
 		// units.
