@@ -37,7 +37,7 @@ public class SheepAnimator : MonoBehaviour {
 		if (explosionInstance != null) Destroy(explosionInstance);
 		
 		// Each reset picks either facing with equal odds.
-		GetComponent<SpriteRenderer>().flipX = UnityEngine.Random.value < .5f;;
+		GetComponent<SpriteRenderer>().flipX = UnityEngine.Random.value < .5f;
 		
 		anim.SetBool("dying", false);
 		anim.SetTrigger("reset");
